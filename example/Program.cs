@@ -2,6 +2,7 @@
 // prints what is on screen after each.
 using System;
 using System.Linq;
+using System.Threading;
 using UnityEngine;
 
 var monitor = Engine.Load<Monitor>();
@@ -52,8 +53,11 @@ while ((line=Console.ReadLine())!=null) {
 		Console.WriteLine("unknown command: " + line);
 		continue;
 	}
-	for (int i=0; i<count; i++)
+	// Frames are paced at 60 a second, so that a download has time to arrive.
+	for (int i=0; i<count; i++) {
 		Engine.Frame();
+		Thread.Sleep(1000/60);
+	}
 	show();
 }
 

@@ -1,6 +1,11 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Net;
+using System.Net.Http;
+using System.Net.Sockets;
+using System.Text;
+using System.Threading;
 using UnityEngine;
 using Xunit;
 
@@ -154,6 +159,25 @@ public class JobTests {
 		Engine.Load<JCBridge>();
 		Engine.Frame();
 		Assert.Equal((0, 0, 0, 0, false, false, false), (JCBridge.inAppRequest, JCBridge.inAppResponse, JCBridge.lbNumber, JCBridge.lbScore, JCBridge.lbLaunch, JCBridge.achLaunch, JCBridge.interstitialLaunch));
+	}
+
+	[Fact]
+	public void GoogleTextToSpeechFetchesTheWords () {
+		var proxy = new TcpListener(IPAddress.Loopback, 0);
+		proxy.Start();
+		HttpClient.DefaultProxy=new WebProxy("http://" + proxy.LocalEndpoint);
+		var output = new StringWriter();
+		Console.SetOut(output);
+		GoogleTextToSpeech.words="hello big   world";
+		Engine.Load<GoogleTextToSpeech>();
+		Engine.Frame();
+		const string url = "http://translate.google.com/translate_tts?tl=en&q=hello%20big%20world";
+		using (var client = proxy.AcceptTcpClient()) {
+			Assert.Equal("GET " + url + " HTTP/1.1", new StreamReader(client.GetStream()).ReadLine());
+			client.GetStream().Write(Encoding.ASCII.GetBytes("HTTP/1.1 200 OK\r\nContent-Length: 4\r\n\r\nRIFF"));
+		}
+		SpinWait.SpinUntil(() => output.ToString()!="", 5000);
+		Assert.Equal("WWW " + url + ": 4 bytes\n", output.ToString());
 	}
 
 	[Fact]
