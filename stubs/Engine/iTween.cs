@@ -38,22 +38,20 @@ public class iTween : MonoBehaviour {
 		t.args=args;
 		t.rotate=rotate;
 		t.relative=relative;
-		t.time=number("time", 1);
-		t.delay=number("delay", 0);
-
-		float number (string key, float otherwise) => args[key]==null ? otherwise : Convert.ToSingle(args[key]);
 	}
 
+	float number (string key, float otherwise=0) => args[key]==null ? otherwise : Convert.ToSingle(args[key]);
+
 	void Start () {
+		time=number("time", 1);
+		delay=number("delay");
 		from = rotate ? transform.eulerAngles : transform.position;
 		if (!relative) {
 			to=(Vector3)args["position"];
 			return;
 		}
 		float turn = rotate ? 360 : 1;
-		to = new Vector3(from.x+turn*amount("x"), from.y+turn*amount("y"), from.z+turn*amount("z"));
-
-		float amount (string key) => args[key]==null ? 0 : Convert.ToSingle(args[key]);
+		to = new Vector3(from.x+turn*number("x"), from.y+turn*number("y"), from.z+turn*number("z"));
 	}
 
 	void Update () {
