@@ -12,10 +12,10 @@ public class GoogleTextToSpeech : MonoBehaviour {
 	
 	IEnumerator Start () {
 	
-		// Runs of whitespace become %20 so the words fit in the query string; other reserved
-		// characters are passed through unescaped.
+		// Runs of whitespace become one %20 and reserved characters are escaped, so the words fit in
+		// the query string.
 		Regex rgx = new Regex(@"\s+");
-		string result = rgx.Replace(words, "%20");
+		string result = Uri.EscapeDataString(rgx.Replace(words, " "));
 		
 		string url ="http://translate.google.com/translate_tts?tl=en&q="+result;
 		// Start is a coroutine, so yielding the request waits for the download to finish; the
