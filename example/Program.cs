@@ -8,7 +8,7 @@ using UnityEngine;
 var monitor = Engine.Load<Monitor>();
 monitor.forMobile=true;
 // At the screen centre the opened doors clear the screen.
-monitor.transform.position=new Vector3(480, 320, 0);
+monitor.transform.position=new Vector3(Screen.width/2f, Screen.height/2f, 0);
 Engine.Load<JCBridge>();
 Engine.Load<MoveSample>();
 Engine.Load<RotateSample>();
@@ -56,7 +56,7 @@ while ((line=Console.ReadLine())!=null) {
 	// Frames are paced at 60 a second, so that a download has time to arrive.
 	for (int i=0; i<count; i++) {
 		Engine.Frame();
-		Thread.Sleep(1000/60);
+		Thread.Sleep(TimeSpan.FromSeconds(Time.deltaTime));
 	}
 	show();
 }
